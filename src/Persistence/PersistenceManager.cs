@@ -51,8 +51,8 @@ namespace Ixrito.Persistence
         }
 
         /// <summary>
-        /// Creates default Data if none exists, bumps SaveTag when asked and clears the dirty flag;
-        /// the file write is left to SaveToFileCallback.
+        /// Creates default Data if none exists, bumps SaveTag when asked, writes the file that Load
+        /// reads, tells SaveToFileCallback and clears the dirty flag.
         /// </summary>
         public static void Save(bool incrementTag)
         {
@@ -86,6 +86,16 @@ namespace Ixrito.Persistence
                 Data.SaveTag++;
             }
             string path = Application.persistentDataPath + "/" + Data.FileName;
+
+            // Create a BW and save the data
+            _s = File.Create(path);
+            BinaryWriter bw = new BinaryWriter(_s);
+            Data.Save(bw);
+            bw = null;
+
+            // Tell OS to flush stream for C# FileStream
+            _s.Dispose();
+            _s = null;
             Data.SaveToFileCallback();
 
             _dirty = false;
