@@ -60,7 +60,7 @@ public class Game : MonoBehaviour
         Debug.Log("GetObject x3: PoolIndex " + first.PoolIndex + ", " + second.PoolIndex + ", " + third.PoolIndex);
         Debug.Log("GetObject with all out: " + (Pool.GetObject() == null ? "null" : "an object"));
         Pool.Recycle(second.PoolIndex);
-        Debug.Log("Recycle(1), active " + second.gameObject.activeSelf + "; GetObject gets it back: " + (Pool.GetObject() == second));
+        Debug.Log("Recycle(1), active " + second.gameObject.activeSelf + "; GetObject gets it back: " + (Pool.GetObject() == second) + ", active " + second.gameObject.activeSelf);
         Pool.RecycleAll();
         Debug.Log("RecycleAll; GetObject: " + (Pool.GetObject() == null ? "null" : "an object"));
     }

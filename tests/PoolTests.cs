@@ -61,6 +61,7 @@ namespace Ixrito.Tests
             Assert.False(a.gameObject.activeSelf);
             Assert.Equal(2f, a.transform.position.y);
             Assert.Same(a, pool.GetObject());
+            Assert.True(a.gameObject.activeSelf);
             Assert.Null(pool.GetObject());
         }
 

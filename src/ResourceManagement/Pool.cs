@@ -88,6 +88,7 @@ namespace Ixrito.ResourceManagement
                             // PoolIndex records the active slot so Recycle(po.PoolIndex) can
                             // return it.
                             po.PoolIndex = i;
+                            po.gameObject.SetActive(true);
                             po.Go();
                             _active[i] = po;
                             found = true;
