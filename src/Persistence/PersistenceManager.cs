@@ -139,13 +139,18 @@ namespace Ixrito.Persistence
                 _s = File.OpenRead(path);
 
                 // Create a BR and load the data
-                BinaryReader br = new BinaryReader(_s);
-                Data.Load(br);
-                br = null;
-
-                // Tell OS to flush stream for C# FileStream
-                _s.Dispose();
-                _s = null;
+                try
+                {
+                    BinaryReader br = new BinaryReader(_s);
+                    Data.Load(br);
+                    br = null;
+                }
+                finally
+                {
+                    // Tell OS to flush stream for C# FileStream, also when the file can't be read
+                    _s.Dispose();
+                    _s = null;
+                }
             }
             else
             {
