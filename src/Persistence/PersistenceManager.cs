@@ -12,7 +12,7 @@ namespace Ixrito.Persistence
         public static T Data = default(T);
 
         private static bool _dirty = false;
-        private static FileStream _s = null;
+        private static FileStream _stream = null;
         public static System.Action<int> OnBlocksChanged = null;
 
         /// <summary>
@@ -59,17 +59,17 @@ namespace Ixrito.Persistence
             Debug.Log("SAVE");
 
             // If there was an already an open stream, close it first so data is flushed
-            if (_s != null)
+            if (_stream != null)
             {
                 try
                 {
-                    _s.Dispose();
+                    _stream.Dispose();
                 }
                 catch
                 {
 
                 }
-                _s = null;
+                _stream = null;
             }
 
             // If there was no data create an default, also explicitly call the default 
@@ -88,14 +88,14 @@ namespace Ixrito.Persistence
             string path = Application.persistentDataPath + "/" + Data.FileName;
 
             // Create a BW and save the data
-            _s = File.Create(path);
-            BinaryWriter bw = new BinaryWriter(_s);
+            _stream = File.Create(path);
+            BinaryWriter bw = new BinaryWriter(_stream);
             Data.Save(bw);
             bw = null;
 
             // Tell OS to flush stream for C# FileStream
-            _s.Dispose();
-            _s = null;
+            _stream.Dispose();
+            _stream = null;
             Data.SaveToFileCallback();
 
             _dirty = false;
@@ -108,17 +108,17 @@ namespace Ixrito.Persistence
         public static void Load()
         {
             // If there was an already an open stream, close it first so data is flushed
-            if (_s != null)
+            if (_stream != null)
             {
                 try
                 {
-                    _s.Dispose();
+                    _stream.Dispose();
                 }
                 catch
                 {
 
                 }
-                _s = null;
+                _stream = null;
             }
 
             // If there was no data create an default, also explicitly call the default 
@@ -136,20 +136,20 @@ namespace Ixrito.Persistence
             if (File.Exists(path))
             {
                 // Open the stream
-                _s = File.OpenRead(path);
+                _stream = File.OpenRead(path);
 
                 // Create a BR and load the data
                 try
                 {
-                    BinaryReader br = new BinaryReader(_s);
+                    BinaryReader br = new BinaryReader(_stream);
                     Data.Load(br);
                     br = null;
                 }
                 finally
                 {
                     // Tell OS to flush stream for C# FileStream, also when the file can't be read
-                    _s.Dispose();
-                    _s = null;
+                    _stream.Dispose();
+                    _stream = null;
                 }
             }
             else
@@ -221,16 +221,16 @@ namespace Ixrito.Persistence
         /// </summary>
         public static bool UnlockItemWithBlocks(ItemLock itemLock)
         {
-            bool b = false;
+            bool unlocked = false;
 
             if (PersistenceManager<T>.ItemIsLocked(itemLock) && Data.Blocks >= itemLock.BlockPrice)
             {
                 PersistenceManager<T>.UnlockItem(itemLock.ID, true);
                 SpendBlocks(itemLock.BlockPrice);
-                b = true;
+                unlocked = true;
             }
 
-            return b;
+            return unlocked;
         }
     }
 }
