@@ -91,7 +91,6 @@ namespace Ixrito.Persistence
             _stream = File.Create(path);
             BinaryWriter bw = new BinaryWriter(_stream);
             Data.Save(bw);
-            bw = null;
 
             // Tell OS to flush stream for C# FileStream
             _stream.Dispose();
@@ -143,7 +142,6 @@ namespace Ixrito.Persistence
                 {
                     BinaryReader br = new BinaryReader(_stream);
                     Data.Load(br);
-                    br = null;
                 }
                 finally
                 {

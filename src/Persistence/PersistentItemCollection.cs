@@ -14,9 +14,7 @@ namespace Ixrito.Persistence
 
         public int TotalItems()
         {
-            int count = 0;
-            count = _collection.Count;
-            return count;
+            return _collection.Count;
         }
 
         public void AddItem( T item )
